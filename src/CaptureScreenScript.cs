@@ -173,7 +173,7 @@ namespace Dig {
 
 			// Capture in top left
 			Texture2D newTexture = new Texture2D(x * (int)scale, y * (int)scale, TextureFormat.RGB24, false);
-			newTexture.ReadPixels (new Rect((720 - x) / 2 * scale, (1067 - y) / 2 * scale, x * scale, y * scale), 0, 0);
+			newTexture.ReadPixels (new Rect((720 - x) * scale / 2, (1067 - y) * scale / 2, x * scale, y * scale), 0, 0);
 			newTexture.Apply ();
 
 			byte[] bytes = newTexture.EncodeToPNG ();

@@ -399,7 +399,7 @@ namespace Dig
         /// </summary>
         public void ShowEnemyHelp(EnemyType enemyType, int enemyLevel)
         {
-            ShowHelpCards("Enemies", EnemyHelpCards);
+            ShowHelpCards("Label/Enemies", EnemyHelpCards);
             
             RefreshEnemyCards();
             foreach (HelpCardScript hcs in EnemyHelpCards)

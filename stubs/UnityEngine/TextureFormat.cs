@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.TextureFormat.
+namespace UnityEngine {
+	public enum TextureFormat {
+		RGB24,
+		RGBA32
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for UnityEngine.Vector2.
+namespace UnityEngine {
+	public struct Vector2 {
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y) {
+			this.x = x;
+			this.y = y;
+		}
+
+		public static Vector2 operator +(Vector2 a, Vector2 b) {
+			return new Vector2(a.x + b.x, a.y + b.y);
+		}
+
+		public static implicit operator Vector3(Vector2 v) {
+			return new Vector3(v.x, v.y, 0);
+		}
+
+		public override string ToString() {
+			return string.Format("({0}, {1})", x, y);
+		}
+	}
+}

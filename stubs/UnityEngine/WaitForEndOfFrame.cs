@@ -1,0 +1,5 @@
+// Stand-in for UnityEngine.WaitForEndOfFrame: resumes a coroutine at the end of the frame.
+namespace UnityEngine {
+	public class WaitForEndOfFrame {
+	}
+}
