@@ -11,7 +11,6 @@ namespace Dig {
 		public TextMeshPro DiamondLabel;
 
 		public IEnumerator PlayDiamondAnimation(float seconds, int diamonds) {
-			gameObject.SetActive(true);
 			for (float time = 0; time < seconds; time += Time.deltaTime) {
 				DiamondLabel.text = ((int)(diamonds * time / seconds)).ToString();
 				yield return null;

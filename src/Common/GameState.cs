@@ -31,7 +31,6 @@ namespace Dig.Common {
 			LevelDefinition = levelDefinition;
 			TowersRemainingMax = CastleTowerCount[Utils.GetSelectedCastle()];
 			TowersRemaining = TowersRemainingMax;
-			MapAlreadyCollected = Utils.playerSave.LevelData[levelDefinition.LevelNumber].MapCollected;
 		}
 	}
 }

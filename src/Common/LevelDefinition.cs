@@ -10,9 +10,9 @@ namespace Dig.Common {
 		public int LevelNumber;
 
 		// One flag for each of the four base towers (Ice, Fire, Lightning, Earth), support towers and traps
-		public bool[] TowersUnlocked = new bool[4];
-		public bool[] SupportsUnlocked = new bool[4];
-		public bool[] TrapsUnlocked = new bool[4];
+		public bool[] TowersUnlocked;
+		public bool[] SupportsUnlocked;
+		public bool[] TrapsUnlocked;
 
 		public LevelDefinition(int levelNumber, string towers, string supports, string traps) {
 			LevelNumber = levelNumber;

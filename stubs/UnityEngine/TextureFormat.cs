@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.TextureFormat.
 namespace UnityEngine {
 	public enum TextureFormat {
-		RGB24,
-		RGBA32
+		RGB24
 	}
 }
