@@ -33,7 +33,7 @@ namespace Dig.Example {
 			new GameObject("ShopScreen").AddComponent<ShopScreen>();
 			LanguageToggleScript languageToggle = new GameObject("LanguageToggle").AddComponent<LanguageToggleScript>();
 
-			AchievementsScreen achievements = Screen<AchievementsScreen>();
+			AchievementsScreen achievements = Popup<AchievementsScreen>();
 			achievements.AchievementCardParent = new GameObject("AchievementCardParent").transform;
 			achievements.AchievementCardParent.parent = achievements.transform;
 			achievements.MenuScroll = Scroll(achievements, achievements.AchievementCardParent);
@@ -41,7 +41,7 @@ namespace Dig.Example {
 			Button("Achievements_Close", "AchievementButton", achievements.transform);
 			Wire(achievements);
 
-			BuildScreen build = Screen<BuildScreen>();
+			BuildScreen build = Popup<BuildScreen>();
 			tk2dButton buy = Button("Build_Buy", "BuildButton", build.transform);
 			Set(build, "BuyButton", buy.gameObject.AddComponent<tk2dSlicedSprite>());
 			Set(build, "BuyButtonScript", buy);
@@ -57,7 +57,7 @@ namespace Dig.Example {
 			Button("Build_Prev", "BuildButton", build.transform);
 			Wire(build);
 
-			HelpMenu help = Screen<HelpMenu>();
+			HelpMenu help = Popup<HelpMenu>();
 			help.HelpCardParent = new GameObject("HelpCardParent").transform;
 			help.HelpCardParent.parent = help.transform;
 			help.MenuScroll = Scroll(help, help.HelpCardParent);
@@ -81,7 +81,7 @@ namespace Dig.Example {
 			tutorial.NewEnemyHeldCard.transform.parent = tutorial.NewEnemy.transform;
 			tutorial.Level_01_AffordTower.AddComponent<BounceScript>();
 
-			VictoryScreen victory = Screen<VictoryScreen>();
+			VictoryScreen victory = Popup<VictoryScreen>();
 			Wire(victory);
 
 			WeatherScript weather = new GameObject("WeatherScript").AddComponent<WeatherScript>();
@@ -111,7 +111,7 @@ namespace Dig.Example {
 		}
 
 		// A popup screen, its PopupDialog on its own object
-		static T Screen<T>() where T : Component {
+		static T Popup<T>() where T : Component {
 			GameObject go = new GameObject(typeof(T).Name);
 			PopupDialog popup = go.AddComponent<PopupDialog>();
 			T screen = go.AddComponent<T>();
