@@ -34,7 +34,11 @@ namespace Dig {
 		public float ExpandedHeight { get; private set; }
 
 		public bool UpdatingHeight {
-			get { return Height != (Selected ? ExpandedHeight : CollapsedHeight); }
+			get { return Height != TargetHeight; }
+		}
+
+		float TargetHeight {
+			get { return Selected ? ExpandedHeight : CollapsedHeight; }
 		}
 
 		bool isTower;
@@ -47,7 +51,7 @@ namespace Dig {
 
 		void Update() {
 			if (UpdatingHeight) {
-				Height = Mathf.MoveTowards(Height, Selected ? ExpandedHeight : CollapsedHeight, HeightSpeed * Time.unscaledDeltaTime);
+				Height = Mathf.MoveTowards(Height, TargetHeight, HeightSpeed * Time.unscaledDeltaTime);
 				UpdateCollider();
 			}
 		}
@@ -121,7 +125,7 @@ namespace Dig {
 		public void Select(bool select, bool animate) {
 			Selected = select;
 			if (!animate) {
-				Height = select ? ExpandedHeight : CollapsedHeight;
+				Height = TargetHeight;
 				UpdateCollider();
 			}
 			ShowDetails();
