@@ -137,12 +137,12 @@ namespace Dig.Example {
 			}
 		}
 
-		// A field or property reached from Utils or from a scene component
+		// A field or property reached from the level being played (gameState) or from a scene component
 		public void SetPath(string path, string value) {
 			string[] names = path.Split('.');
 			object owner = null;
 			Type type = typeof(Utils);
-			if (Member(type, names[0]) == null) {
+			if (names[0] != nameof(Utils.gameState)) {
 				owner = Component(names[0]);
 				type = owner.GetType();
 				names = names.Skip(1).ToArray();
@@ -172,6 +172,9 @@ namespace Dig.Example {
 			if (type.IsEnum) {
 				return Enum.Parse(type, text);
 			}
+			if (typeof(Component).IsAssignableFrom(type)) {
+				return Find(text, type);
+			}
 			return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
@@ -188,9 +191,14 @@ namespace Dig.Example {
 		}
 
 		static T Find<T>(string name) where T : Component {
-			T found = Object.FindObjectsOfType<T>(false).FirstOrDefault(c => c.name == name);
+			return (T)Find(name, typeof(T));
+		}
+
+		// The component of that type on the active scene object of that name
+		static Component Find(string name, Type type) {
+			Component found = Object.FindObjectsOfType<Component>(false).FirstOrDefault(c => c.name == name && type.IsInstanceOfType(c));
 			if (found == null) {
-				throw new ArgumentException("no active " + typeof(T).Name + " named " + name);
+				throw new ArgumentException("no active " + type.Name + " named " + name);
 			}
 			return found;
 		}

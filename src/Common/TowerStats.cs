@@ -14,17 +14,18 @@ namespace Dig.Common {
 		};
 
 		// Each upgrade adds half of level 1's damage, a tenth of its range, a fifth of its fire
-		// rate, and costs as much again
+		// rate, and costs as much again; range and fire rate are worked in decimal so that they read
+		// as plain numbers
 		public static float Damage(Utils.TowerType tower, int level) {
 			return Level1[(int)tower, 0] * (1 + 0.5f * (level - 1));
 		}
 
 		public static float Range(Utils.TowerType tower, int level) {
-			return Level1[(int)tower, 1] * (1 + 0.1f * (level - 1));
+			return (float)((decimal)Level1[(int)tower, 1] * (1 + 0.1m * (level - 1)));
 		}
 
 		public static float FireRate(Utils.TowerType tower, int level) {
-			return Level1[(int)tower, 2] * (1 + 0.2f * (level - 1));
+			return (float)((decimal)Level1[(int)tower, 2] * (1 + 0.2m * (level - 1)));
 		}
 
 		public static float Cost(Utils.TowerType tower, int level) {
