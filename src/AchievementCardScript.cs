@@ -10,9 +10,6 @@ namespace Dig {
 	/// </summary>
 	public class AchievementCardScript : MonoBehaviour {
 
-		// Visible height of the achievements list
-		const float VisibleHeight = 325f;
-
 		public Localize Title;
 		public Localize Description;
 		public TextMeshPro ProgressLabel;
@@ -46,7 +43,7 @@ namespace Dig {
 
 		// Hides the card when it lies below the visible part of the list
 		public void HideIfOffScreen() {
-			if (transform.localPosition.y + transform.parent.localPosition.y < -VisibleHeight) {
+			if (transform.localPosition.y + transform.parent.localPosition.y < -MenuScroll.VisibleHeight) {
 				gameObject.SetActive(false);
 			}
 		}

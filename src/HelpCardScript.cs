@@ -11,9 +11,6 @@ namespace Dig {
 	/// </summary>
 	public class HelpCardScript : MonoBehaviour {
 
-		// Visible height of HelpMenu's list
-		const float VisibleHeight = 325f;
-
 		public Localize Title;
 		public Localize Description;
 		public tk2dSprite Icon;
@@ -147,7 +144,7 @@ namespace Dig {
 
 		// Hides the card when it lies below the visible part of the list
 		public void HideIfOffScreen() {
-			if (transform.localPosition.y + transform.parent.localPosition.y < -VisibleHeight) {
+			if (transform.localPosition.y + transform.parent.localPosition.y < -MenuScroll.VisibleHeight) {
 				Hide();
 			}
 		}

@@ -6,8 +6,8 @@ namespace Dig {
 	/// </summary>
 	public class MenuScroll : MonoBehaviour {
 
-		// Height of the list's visible part
-		const float VisibleHeight = 325f;
+		// Height of a list's visible part
+		public const float VisibleHeight = 325f;
 		// A press that moves further than this is a drag, not a tap
 		const float DragThreshold = 10f;
 

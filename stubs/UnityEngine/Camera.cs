@@ -5,8 +5,9 @@ namespace UnityEngine {
 		public static Camera main {
 			get {
 				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera")) {
-					if (go.GetComponent<Camera>()) {
-						return go.GetComponent<Camera>();
+					Camera camera = go.GetComponent<Camera>();
+					if (camera) {
+						return camera;
 					}
 				}
 				return null;
