@@ -65,8 +65,8 @@ namespace Dig {
 				// Save time
 				Time.timeScale = 0;
 
-				// Filename of file
-				string filename = String.Format("{0:yyyy-MM-dd_HHmmss_}", DateTime.Now);
+				// Filename of file; the pass number keeps passes within the same second apart
+				string filename = String.Format("{0:yyyy-MM-dd_HHmmss_}{1}_", DateTime.Now, i);
 
 				// Hide required UI
 				for (int index = 0; index < UIAlwaysHideElements.Length; index++) {
@@ -177,6 +177,7 @@ namespace Dig {
 			newTexture.Apply ();
 
 			byte[] bytes = newTexture.EncodeToPNG ();
+			Destroy (newTexture);
 			FileStream file = File.Open (Application.dataPath + "\\" + fileName, FileMode.Create);
 			BinaryWriter binary = new BinaryWriter (file);
 			binary.Write (bytes);

@@ -137,7 +137,7 @@ namespace Dig
             CostLabel.text = Cost.ToString();
             CostLabelOutline.text = Cost.ToString();
 
-            UpdateButton();
+            UpdateCooldown();
         }
 
         public void StartCooldown()

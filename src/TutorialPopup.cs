@@ -462,13 +462,14 @@ namespace Dig {
 					AnimatingObject.SetActive(true);
 				} else
 				{
-					// Inline tips leave the game running. Pause and timeScale are cleared here in
-					// case a full-screen tip had set them.
+					// Inline tips leave the game running.
 					TutorialScreenBackground.gameObject.SetActive(false);
 					AnimatingObject.SetActive(true);
-					Utils.gameState.Paused = false;
-					Time.timeScale = 1;
 				}
+				// Pause and timeScale are cleared in case a full-screen tip had set them, so the new
+				// panel can grow.
+				Utils.gameState.Paused = false;
+				Time.timeScale = 1;
 				AnimatingObject.transform.localScale = new Vector3(0,0,1);
 				scale = 0;
 				scaleSpeed = 4f;

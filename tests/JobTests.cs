@@ -138,6 +138,9 @@ namespace Dig.Tests {
 			Assert.True(Utils.gameState.Paused);
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal(0.5f, Child(tutorial, "TutorialScreenBackground").GetComponent<tk2dSlicedSprite>().color.a);
+			Run("call TutorialPopup ShowScreen Level_01_Towers", "wait 0.5");
+			Assert.Equal(1, tutorial.Level_01_Towers.transform.parent.localScale.x);
+			Assert.True(Utils.gameState.Paused);
 
 			Run("call TutorialPopup ShowScreen Level_01_AffordTower", "wait 0.5");
 			Assert.False(Utils.gameState.Paused);
@@ -285,11 +288,15 @@ namespace Dig.Tests {
 			Assert.True(ui.activeSelf);
 			Assert.Equal(1, Time.timeScale);
 
+			foreach (string shot in Directory.GetFiles(Folder, "Assets*.png")) {
+				File.Delete(shot);
+			}
 			Run("key e");
 			Assert.Equal("Spanish", LocalizationManager.CurrentLanguage);
 			Assert.Equal("Torreón de piedra", Text(Get<BuildScreen>(), "Title"));
 			Run("wait 1");
 			Assert.Equal("English", LocalizationManager.CurrentLanguage);
+			Assert.Equal(50, Directory.GetFiles(Folder, "Assets*.png").Length);
 
 			Start(false);
 			Assert.Empty(Object.FindObjectsOfType<CaptureScreenScript>(true));
