@@ -198,8 +198,6 @@ namespace Dig {
 		void ShowPage(int newIndex) {
 
 
-			bool RemoveAds = true;
-
 			// Rotate to the start and end of the pages
 			if (newIndex < 0) {
 				newIndex = localiseKeys.Length - 1;
@@ -226,7 +224,7 @@ namespace Dig {
 				break;
 			case 1:
 				// The badge shows on paid pages only while ads are still on.
-				RemoveAdsBadge.SetActive((bool)Utils.ShowAds == RemoveAds);
+				RemoveAdsBadge.SetActive(Utils.ShowAds);
 
 				TowerCount.gameObject.SetActive(true);
 				TowerCount.text = LocalizationManager.GetTermTranslation("Label/CastleTowerCount").Replace("[X]", "8");
@@ -240,7 +238,7 @@ namespace Dig {
 				}
 				break;
 			case 2:
-				RemoveAdsBadge.SetActive((bool)Utils.ShowAds == RemoveAds);
+				RemoveAdsBadge.SetActive(Utils.ShowAds);
 
 				TowerCount.gameObject.SetActive(true);
 				TowerCount.text = LocalizationManager.GetTermTranslation("Label/CastleTowerCount").Replace("[X]", "7");
@@ -254,11 +252,11 @@ namespace Dig {
 				}
 				break;
 			case 3:
-				RemoveAdsBadge.SetActive((bool)Utils.ShowAds == RemoveAds);
+				RemoveAdsBadge.SetActive(Utils.ShowAds);
 
 				TowerCount.gameObject.SetActive(false);
 
-				ShowInGameCheckBox.SetActive((bool)Utils.HasJeweller);
+				ShowInGameCheckBox.SetActive(Utils.HasJeweller);
 				ShowInGameCheckSprite.SetActive(Utils.playerData.ShowJewellerInGame);
 
 				if (Utils.HasJeweller) {
@@ -274,7 +272,7 @@ namespace Dig {
 
 				// The checkbox appears only after ads have been removed, that is when ShowAds is
 				// false.
-				ShowInGameCheckBox.SetActive(!(bool)Utils.ShowAds);
+				ShowInGameCheckBox.SetActive(!Utils.ShowAds);
 				ShowInGameCheckSprite.SetActive(Utils.playerData.ShowRemoveAdsInGame);
 
 				if (!Utils.ShowAds) {
