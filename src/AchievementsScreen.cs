@@ -26,7 +26,7 @@ namespace Dig {
 			// cards above it, so the order of the achievement list is the order on screen.
 			for (int index = 0; index < Utils.AchievementList.Count; index++)
 			{
-				GameObject newCard = (GameObject)Instantiate(Prefab_AchievementCard);
+				GameObject newCard = Instantiate(Prefab_AchievementCard);
 				newCard.transform.parent = AchievementCardParent;
 				newCard.name = "AchievementCard_" + index;
 
