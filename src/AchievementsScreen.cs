@@ -44,7 +44,7 @@ namespace Dig {
 			}
 
 			// Set up the scroller
-			MenuScroll.SetMaxRange(Height - 325f);
+			MenuScroll.SetMaxRange(Height - MenuScroll.VisibleHeight);
 
 			// Add Listeners
 			foreach (GameObject listener in GameObject.FindGameObjectsWithTag("AchievementButton")) {

@@ -195,9 +195,8 @@ namespace Dig
                     MenuScroll.MoveToShowRange(CurrentHelpCards[JustSelectedIndex].transform.localPosition.y, CurrentHelpCards[JustSelectedIndex].transform.localPosition.y - CurrentHelpCards[JustSelectedIndex].ExpandedHeight);
                 }
                 JustSelectedIndex = -1;
-                // 325 is taken as the visible height. Content shorter than that gives a negative
-                // max range.
-                MenuScroll.SetMaxRange(total - 325);
+                // Content shorter than the visible height gives a negative max range.
+                MenuScroll.SetMaxRange(total - MenuScroll.VisibleHeight);
             }
         }
 
