@@ -388,7 +388,7 @@ namespace Dig
 
         public void ShowEnemyHelp()
         {
-            ShowEnemyHelp(Dig.Common.Utils.gameState.NewlySeenEnemy, Dig.Common.Utils.gameState.NewlySeenEnemyLevel);
+            ShowEnemyHelp(Utils.gameState.NewlySeenEnemy, Utils.gameState.NewlySeenEnemyLevel);
         }
 
         /// <summary>
